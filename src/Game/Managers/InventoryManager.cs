@@ -2,7 +2,6 @@ using UnityEngine;
 using LabCave;
 using Game.Utils;
 using Game.Managers;
-using Parse;
 using System;
 
 using Game.Player;
