@@ -9,6 +9,7 @@ namespace Game.Managers
     {
 
         DateTime _dateInstall;
+        Analytics.AnalyticsTracker _tracker = new Analytics.AnalyticsTracker(BasicInfo.GATracking);
 
         /// <summary>
         /// On first run this sends the install event and stores the install time. Later runs only
@@ -75,11 +76,12 @@ namespace Game.Managers
 
         void LogEventGoogleAnalytics(string category, string action, string label)
         {
-
+            _tracker.LogEvent(category, action, label);
         }
 
         private void LogScreenGoogleAnalytics(string screen)
         {
+            _tracker.LogScreen(screen);
         }
 
         private string _Ftue

@@ -21,12 +21,12 @@ namespace Game.Managers
     void Awake()
     {
       base.Awake();
-      // Product ids are InApps.ConstId followed by the enum member's name, the same concatenation
+      // Product ids are InApps.Prefix followed by the enum member's name, the same concatenation
       // used when ownership is checked in onRetriveProductsFinised.
-      LabCave.Bridge.addProduct(InApps.ConstId + InApps.Ids.weapon1);
-      LabCave.Bridge.addProduct(InApps.ConstId + InApps.Ids.grenades1);
-      LabCave.Bridge.addProduct(InApps.ConstId + InApps.Ids.health1);
-      LabCave.Bridge.addProduct(InApps.ConstId + InApps.Ids.armor1);
+      LabCave.Bridge.addProduct(InApps.Prefix + InApps.Ids.weapon1);
+      LabCave.Bridge.addProduct(InApps.Prefix + InApps.Ids.grenades1);
+      LabCave.Bridge.addProduct(InApps.Prefix + InApps.Ids.health1);
+      LabCave.Bridge.addProduct(InApps.Prefix + InApps.Ids.armor1);
 
       Bridge.addEventListener(BillingManager.ON_PRODUCT_PURCHASED);
       Bridge.addEventListener(BillingManager.ON_PRODUCT_CONSUMED);
@@ -225,15 +225,15 @@ namespace Game.Managers
         // others go to TryRefund, so shop ownership follows the store's answer.
         foreach(InApps.Ids item in Enum.GetValues(typeof(InApps.Ids)))
         {
-          if(LabCave.Bridge.IsProductPurchased(InApps.ConstId + item))
+          if(LabCave.Bridge.IsProductPurchased(InApps.Prefix + item))
           {
-            Debug.Log("onRetriveProductsFinised - Product " + InApps.ConstId + item + " is purchased");
-            ShopManager.Instance.UnlockInAppItem(InApps.ConstId + item);
+            Debug.Log("onRetriveProductsFinised - Product " + InApps.Prefix + item + " is purchased");
+            ShopManager.Instance.UnlockInAppItem(InApps.Prefix + item);
           }
           else
           {
-            Debug.Log("onRetriveProductsFinised - Product " + InApps.ConstId + item + " is NOT purchased");
-            ShopManager.Instance.TryRefund(InApps.ConstId + item);
+            Debug.Log("onRetriveProductsFinised - Product " + InApps.Prefix + item + " is NOT purchased");
+            ShopManager.Instance.TryRefund(InApps.Prefix + item);
           }
         }
       }

@@ -129,7 +129,7 @@ namespace Game.Managers
     {
       if(result)
       {
-        _showingLeaderBoard = false;
+        _showingLeaderBoard = true;
         Bridge.initGameCenterManager();
       }
       else
