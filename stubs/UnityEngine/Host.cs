@@ -101,6 +101,8 @@ namespace UnityEngine
             LabCave.Bridge.Reset(); LabCave.Dialog.Reset(); Analytics.AnalyticsTracker.Hits.Clear();
         }
 
+        public static IReadOnlyList<GameObject> Objects { get { return objects; } }
+
         public static GameObject Find(string name)
         {
             foreach (GameObject go in objects)
