@@ -132,6 +132,7 @@ namespace Tests
             Tap("HUDScreenController/_grenades");
             Assert.Empty(LivingEnemies());
             Assert.Equal(400, LevelManager.Instance.Score);
+            Assert.Equal("400", Text("HUDScreenController/_score"));
             Assert.Equal("19", Text("HUDScreenController/_grenadesCoolDown"));
 
             Enemy("EnemyNormal", 0, 20);
@@ -156,6 +157,7 @@ namespace Tests
             Host.Step(3);
             Assert.Equal(20f, Player.Armor);
             Assert.Equal(100f, Player.Life);
+            Assert.Equal(20f, Find("HUDScreenController/_armor").GetComponent<UnityEngine.UI.Slider>().value);
             Wait(1);
             Assert.Equal(0f, Player.Armor);
             Assert.Equal(90f, Player.Life);
