@@ -95,9 +95,12 @@ namespace Game.Managers
         public void Push(ref GameObject obj, bool init = false)
         {
             IGameObjectPool[] pooled = obj.GetComponents<IGameObjectPool>();
-            for (int i = 0; i < pooled.Length && init; i++)
+            if (init)
             {
-                pooled[i].Init();
+                for (int i = 0; i < pooled.Length; i++)
+                {
+                    pooled[i].Init();
+                }
             }
 
             obj.SetActive(false);

@@ -60,7 +60,8 @@ namespace Game.Player
         /// </summary>
         public void Init()
         {
-            InventoryManager.WeaponData weapon = Singleton<InventoryManager>.Instance.SelectedWeapon;
+            InventoryManager inventory = Singleton<InventoryManager>.Instance;
+            InventoryManager.WeaponData weapon = inventory.SelectedWeapon;
 
             _maxBullets = weapon.MaxBullets;
             _bullets = _maxBullets;
@@ -69,9 +70,9 @@ namespace Game.Player
             _damage = weapon.Damage;
             _numberShots = 0;
 
-            Singleton<InventoryManager>.Instance.WeaponNormal.Graphics.gameObject.SetActive(weapon == Singleton<InventoryManager>.Instance.WeaponNormal);
-            Singleton<InventoryManager>.Instance.WeaponAd.Graphics.gameObject.SetActive(weapon == Singleton<InventoryManager>.Instance.WeaponAd);
-            Singleton<InventoryManager>.Instance.WeaponInApp.Graphics.gameObject.SetActive(weapon == Singleton<InventoryManager>.Instance.WeaponInApp);
+            inventory.WeaponNormal.Graphics.gameObject.SetActive(weapon == inventory.WeaponNormal);
+            inventory.WeaponAd.Graphics.gameObject.SetActive(weapon == inventory.WeaponAd);
+            inventory.WeaponInApp.Graphics.gameObject.SetActive(weapon == inventory.WeaponInApp);
 
             _animWeaponController.StopShooting();
             _animWeaponController.StopReloading();
