@@ -1,6 +1,8 @@
 // The start: builds the scene, starts play and runs the typed commands, one a line.
 using System;
 using System.Globalization;
+using Game.Enemies;
+using Game.Managers;
 using Game.UI;
 using UnityEngine;
 using UnityEngine.UI;
@@ -57,7 +59,8 @@ namespace Example
             Host.Step();
         }
 
-        /// <summary>The showing screens with their active children, texts and slider values, then what the GUI drew.</summary>
+        /// <summary>The showing screens with their active children, texts and slider values; the view, the enemies out
+        /// and the sound; then what the GUI drew.</summary>
         static void PrintScreen()
         {
             foreach (ScreenController screen in Scene.Find("ScreenManager").GetComponentsInChildren<ScreenController>())
@@ -72,7 +75,25 @@ namespace Example
                     Console.WriteLine("  " + child.name + (text != null ? ": \"" + text.text + "\"" : "") + (slider != null ? ": " + slider.value + "/" + slider.maxValue : ""));
                 }
             }
+            Transform player = LevelManager.Instance.PlayerController.transform;
+            Console.WriteLine("view: yaw " + player.eulerAngles.y.ToString("0.0") + ", pitch " + player.eulerAngles.x.ToString("0.0"));
+            foreach (GameObject go in Host.Objects)
+            {
+                EnemyController enemy = go.GetComponent<EnemyController>();
+                if (enemy == null || !go.activeInHierarchy) continue;
+                Slider life = enemy.GetComponentsInChildren<LifeBar>(true)[0].GetComponent<Slider>();
+                Console.WriteLine("enemy " + go.name + " at " + go.transform.position + ", " + Vector3.Distance(go.transform.position, player.position).ToString("0.0")
+                    + " m, life " + life.value + "/" + life.maxValue + ", " + enemy.CurrentState);
+            }
+            Console.WriteLine("sound: " + Line("AudioManager/_main") + ", " + Line("AudioManager/_second") + (AudioListener.pause ? ", listener paused" : ""));
             foreach (GUI.Drawn drawn in GUI.Frame) Console.WriteLine("  GUI " + drawn);
+        }
+
+        /// <summary>An audio line's clip, named after its file in Resources, and whether it plays.</summary>
+        static string Line(string path)
+        {
+            AudioSource source = Scene.Find(path).GetComponent<AudioSource>();
+            return path.Substring(path.IndexOf('/') + 1) + " " + (source.clip != null ? source.clip.name + ".wav" : "no clip") + (source.isPlaying ? " playing" : " stopped");
         }
     }
 }

@@ -18,17 +18,19 @@ namespace Tests
             Scene.Set(EnemySpawnerManager.Instance, "_timeBetweenWaves", 1f);
             EnterGame();
             Assert.True(Showing<TutorialScreenController>());
+            Assert.False(Host.PointerDown(Find("TutorialScreenController/_tapToContinue/_tapToContinueHandler"), Vector2.zero));
             foreach (string hint in new[] { "_life", "_pad", "_grenades", "_shoot" })
             {
-                Assert.True(Active("TutorialScreenController/" + hint));
+                Assert.True(Active("TutorialScreenController/" + hint) && Active("TutorialScreenController/_maskCanvas/_maskCenter"));
                 Wait(3);
             }
             Assert.True(Active("TutorialScreenController/_tapToContinue"));
+            Assert.False(Active("TutorialScreenController/_maskCanvas/_maskCenter"));
             Wait(5);
             Assert.True(Active("TutorialScreenController/_tapToContinue"));
             Assert.False(Hit("event Game/Level1/Start"));
 
-            Tap("TutorialScreenController/_tapToContinueHandler");
+            Tap("TutorialScreenController/_tapToContinue/_tapToContinueHandler");
             Assert.False(Showing<TutorialScreenController>());
             Assert.True(TutorialManager.Instance.IsTutorialDone);
             Wait(1.1f);

@@ -1,4 +1,7 @@
+using System;
+using System.IO;
 using System.Linq;
+using Example;
 using Game.Managers;
 using UnityEngine;
 using UnityEngine.UI;
@@ -8,6 +11,28 @@ namespace Tests
 {
     public class VisualTests : GameTest
     {
+        [Fact]
+        public void TheStartsScreenCommandShowsTheViewTheEnemiesOutAndTheSound()
+        {
+            Host.Reset(false);
+            FinishTutorial();
+            Console.SetIn(new StringReader(string.Join("\n", "wait 4", "tap Store1ScreenController/_settings", "tap SettingsScreenController/_sound", "screen",
+                "tap SettingsScreenController/_sound", "tap SettingsScreenController/_close", "tap Store1ScreenController/_continue", "wait 0.5",
+                "tap Store2ScreenController/_continue", "wait 9", "screen", "drag HUDScreenController/Joystick 10 0", "wait 0.9", "screen", "quit")));
+            TextWriter console = Console.Out;
+            StringWriter output = new StringWriter();
+            Console.SetOut(output);
+            Program.Main();
+            Console.SetOut(console);
+
+            string[] screens = output.ToString().Split("> screen");
+            Assert.Contains("sound: _main main.wav playing, _second button.wav playing, listener paused", screens[1]);
+            Assert.Contains("view: yaw 0.0, pitch 0.0", screens[2]);
+            Assert.Contains("sound: _main main.wav playing, _second button.wav stopped" + Environment.NewLine, screens[2]);
+            Assert.Matches(@"enemy Enemy\w+ at \(.+\), [\d.]+ m, life (\d+)/\1, MOVING", screens[2]);
+            Assert.Contains("view: yaw 11.0, pitch 0.0", screens[3]);
+        }
+
         [Fact]
         public void DebugOverlaysDrawOnceEnabled()
         {
