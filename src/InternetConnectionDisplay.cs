@@ -11,6 +11,10 @@ public class InternetConnectionDisplay : MonoBehaviour
 
     void Start()
     {
+        // A white background, so the box takes the colour of the GUI tint.
+        backgroundTexture = Texture2D.whiteTexture;
+        textureStyle = new GUIStyle();
+        textureStyle.normal.background = backgroundTexture;
         // Starts inactive, and OnGUI runs only after something re-enables it.
         gameObject.SetActive(false);
     }

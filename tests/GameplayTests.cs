@@ -42,6 +42,18 @@ namespace Tests
         }
 
         [Fact]
+        public void ATutorialManagerMadeAgainAfterTheOldIsDestroyedStartsTheTutorial()
+        {
+            Launch();
+            TutorialScreenController screen = Find("ScreenManager").GetComponentsInChildren<TutorialScreenController>(true)[0];
+            Host.Destroy(Find("TutorialManager"));
+            Assert.Null(TutorialManager.Instance);
+            Scene.Set(new GameObject("TutorialManager").AddComponent<TutorialManager>(), "_tutorialScreen", screen);
+            EnterGame();
+            Assert.True(Showing<TutorialScreenController>());
+        }
+
+        [Fact]
         public void WavesSpendTheirBudgetWaitForTheDeadAndGrowFaster()
         {
             FinishTutorial();

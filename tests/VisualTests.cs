@@ -47,6 +47,7 @@ namespace Tests
             Find("InternetConnectionDisplay").SetActive(true);
             Host.Step();
             Assert.Equal(Color.green, GUI.Frame.Single(d => d.kind == "box").color);
+            Assert.Equal(Color.white, GUI.backgroundColor);
             Application.internetReachability = NetworkReachability.NotReachable;
             Host.Step();
             Assert.Equal(Color.red, GUI.Frame.Single(d => d.kind == "box").color);

@@ -311,12 +311,12 @@ namespace UnityEngine
         public static Material skybox = new Material();
     }
 
-    public class Texture2D : Object { }
+    public class Texture2D : Object { public static readonly Texture2D whiteTexture = new Texture2D(); }
     public class Sprite : Object { }
 
     public enum TextAnchor { UpperLeft, UpperCenter, MiddleCenter }
 
-    public class GUIStyleState { public Color textColor = Color.white; }
+    public class GUIStyleState { public Color textColor = Color.white; public Texture2D background; }
 
     public class GUIStyle
     {
@@ -350,9 +350,10 @@ namespace UnityEngine
             Frame.Add(new Drawn { kind = "label", rect = position, text = text, color = style.normal.textColor });
         }
 
+        /// <summary>Drawn through the style, as Unity's is: a style with no background shows nothing.</summary>
         public static void Box(Rect position, GUIContent content, GUIStyle style)
         {
-            Frame.Add(new Drawn { kind = "box", rect = position, text = content.text, color = backgroundColor });
+            if (style.normal.background != null) Frame.Add(new Drawn { kind = "box", rect = position, text = content.text, color = backgroundColor });
         }
 
         internal static void Reset() { Frame.Clear(); backgroundColor = Color.white; }

@@ -101,6 +101,23 @@ namespace UnityEngine
             LabCave.Bridge.Reset(); LabCave.Dialog.Reset(); Analytics.AnalyticsTracker.Hits.Clear();
         }
 
+        /// <summary>Destroys the object and its children as Unity does: OnDisable, then OnDestroy for what had awoken.</summary>
+        public static void Destroy(GameObject root)
+        {
+            root.transform.SetParent(null);
+            foreach (GameObject go in root.Hierarchy())
+            {
+                foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
+                {
+                    if (mb.on) { mb.on = false; Send(mb, "OnDisable"); }
+                    StopRoutines(mb, null);
+                    if (mb.awoken) Send(mb, "OnDestroy");
+                }
+                components.RemoveAll(c => c.owner == go);
+                objects.Remove(go);
+            }
+        }
+
         public static IReadOnlyList<GameObject> Objects { get { return objects; } }
 
         public static GameObject Find(string name)

@@ -198,6 +198,17 @@ namespace Game.Managers
                 UnpauseAllSounds();
                 LabCave.Bridge.showMessage("Video not available", "Oops, sorry but we are out of videos. Please try again later.");
 
+                if (tag == TAG_INITIAL && _initialVideoResultAction != null)
+                {
+                    _initialVideoResultAction(false);
+                    _initialVideoResultAction = null;
+                }
+                else if (tag == TAG_MAIN_MENU && _mainMenuResultAction != null)
+                {
+                    _mainMenuResultAction(false);
+                    _mainMenuResultAction = null;
+                }
+
                 Time.timeScale = 1;
             }
             else if (state.Equals("audio_starting"))
@@ -260,6 +271,18 @@ namespace Game.Managers
                 _showingAd = false;
                 UnpauseAllSounds();
                 LabCave.Bridge.showMessage("Video not available", "Oops, sorry but we are out of videos. Please try again later.");
+
+                if (tag == TAG_SHOP && _shopVideoResultAction != null)
+                {
+                    _shopVideoResultAction(false);
+                    _shopVideoResultAction = null;
+                }
+                else if (tag == TAG_TRY_AGAIN && _tryAgainResultAction != null)
+                {
+                    _tryAgainResultAction(false);
+                    _tryAgainResultAction = null;
+                }
+
                 Time.timeScale = 1;
             }
             else if (state.Equals("audio_starting"))

@@ -115,10 +115,9 @@ namespace Game.Managers
 			//REWARDS SYSTEM
 			for (int i = 0; i < StoreService.achievementPoints.Count; i++)
 			{
-				// The check is strictly greater, so a record equal to a milestone point does not
-				// unlock that achievement. Loop index i is cast to StoreService.Elements, so the
-				// order of achievementPoints must match that enum.
-				if (_maxEnemiesDefeated > StoreService.achievementPoints[i])
+				// A record equal to a milestone point unlocks that achievement. Loop index i is cast
+				// to StoreService.Elements, so the order of achievementPoints must match that enum.
+				if (_maxEnemiesDefeated >= StoreService.achievementPoints[i])
 				{
 					NativeManager.Instance.UnlockAchievements(StoreService.AndroidIDs[(StoreService.Elements)i]);
 				}

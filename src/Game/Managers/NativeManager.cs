@@ -186,13 +186,13 @@ namespace Game.Managers
           Bridge.reportScore(LevelManager.Instance.HighScore, StoreService.AndroidIDs[StoreService.Elements.leaderboard_score]);
         }
 
-        // Achievement i is named after StoreService.Elements value i, so that enum's order must
-        // match achievementPoints. Reached achievements are unlocked again on every load.
+        // Achievement i is the platform ID of StoreService.Elements value i, so that enum's order
+        // must match achievementPoints. Reached achievements are unlocked again on every load.
         for(int i = 0; i < StoreService.achievementPoints.Count; i++)
         {
           if(LevelManager.Instance.MaxEnemiesDefeated >= StoreService.achievementPoints[i])
           {
-            Bridge.UnlockAchievement(((StoreService.Elements)i).ToString());
+            Bridge.UnlockAchievement(StoreService.AndroidIDs[(StoreService.Elements)i]);
           }
         }
       }

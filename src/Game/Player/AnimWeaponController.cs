@@ -23,8 +23,7 @@ namespace Game.Player
             // Clip speeds are written again every frame, so the values computed in Init take
             // effect without resetting the animator.
             Game.Utils.AnimatorUtils.SetAnimationClipSpeed(_animator, GlobalConstants.Animations.Player.Names.Idle, 1);
-            // Shooting is always set to 2 here; _shootSpeed is computed but not used.
-            Game.Utils.AnimatorUtils.SetAnimationClipSpeed(_animator, GlobalConstants.Animations.Player.Names.Shooting, 2);
+            Game.Utils.AnimatorUtils.SetAnimationClipSpeed(_animator, GlobalConstants.Animations.Player.Names.Shooting, _shootSpeed);
             Game.Utils.AnimatorUtils.SetAnimationClipSpeed(_animator, GlobalConstants.Animations.Player.Names.ReloadIN, _reloadInSpeed);
             Game.Utils.AnimatorUtils.SetAnimationClipSpeed(_animator, GlobalConstants.Animations.Player.Names.ReloadOUT, _reloadOutSpeed);
         }

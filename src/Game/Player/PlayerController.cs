@@ -126,6 +126,10 @@ namespace Game.Player
         /// </summary>
         void Damage(Enemies.EnemyController enemy, float damage)
         {
+            // A dead player takes no more hits, so Die runs once.
+            if (_life == 0)
+                return;
+
             if (_armor > 0)
                 DamageArmor(damage);
             else

@@ -43,6 +43,7 @@ namespace Game.Utils {
             }
 
             s_instance = this as T;
+            s_isDestroyed = false;
         }
 
         /// <summary>
@@ -50,8 +51,7 @@ namespace Game.Utils {
         /// </summary>
         private void OnDestroy() {
             s_instance = null;
-            // This flag is never reset, so Instance stays null for this T even if another instance
-            // awakes later.
+            // Cleared again when another instance awakes.
             s_isDestroyed = true;
         }
     }
