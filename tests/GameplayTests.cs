@@ -48,7 +48,12 @@ namespace Tests
             TutorialScreenController screen = Find("ScreenManager").GetComponentsInChildren<TutorialScreenController>(true)[0];
             Host.Destroy(Find("TutorialManager"));
             Assert.Null(TutorialManager.Instance);
-            Scene.Set(new GameObject("TutorialManager").AddComponent<TutorialManager>(), "_tutorialScreen", screen);
+            TutorialManager made = new GameObject("TutorialManager").AddComponent<TutorialManager>();
+            Scene.Set(made, "_tutorialScreen", screen);
+            TutorialManager reloaded = new GameObject("TutorialManager").AddComponent<TutorialManager>();
+            Scene.Set(reloaded, "_tutorialScreen", screen);
+            Host.Destroy(made.gameObject);
+            Assert.Same(reloaded, TutorialManager.Instance);
             EnterGame();
             Assert.True(Showing<TutorialScreenController>());
         }

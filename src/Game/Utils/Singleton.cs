@@ -50,6 +50,12 @@ namespace Game.Utils {
         /// Unity lifecycle event.
         /// </summary>
         private void OnDestroy() {
+            // A replaced instance leaves the newer one stored, as when a reloaded scene awakes
+            // before the old one is destroyed.
+            if (s_instance != this) {
+                return;
+            }
+
             s_instance = null;
             // Cleared again when another instance awakes.
             s_isDestroyed = true;
