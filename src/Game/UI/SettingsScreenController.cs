@@ -80,7 +80,7 @@ namespace Game.UI
 
         public override void UpdateValues()
         {
-            this._version.text = "v1.0.0";
+            this._version.text = "v" + BasicInfo.Version;
 
             // Exactly one of the two sound icons is active at any time.
             if(AudioManager.Instance.IsSoundSettings)

@@ -202,7 +202,7 @@ namespace Game.UI
                 // The product id is the fixed prefix plus InApps.Ids.weapon1, and the same id is
                 // used for both the symbol and the price. They are joined with no space, so "$"
                 // and "0.99" give "$0.99".
-                this._buyInAppWeaponPrice.text  = InAppsManager.Instance.GetProductCurrencySymbol("com.example.fps.zombie.survival.sniper." + InApps.Ids.weapon1) + InAppsManager.Instance.GetPrice("com.example.fps.zombie.survival.sniper." + InApps.Ids.weapon1);
+                this._buyInAppWeaponPrice.text  = InAppsManager.Instance.GetProductCurrencySymbol(InApps.Prefix + InApps.Ids.weapon1) + InAppsManager.Instance.GetPrice(InApps.Prefix + InApps.Ids.weapon1);
                 this._buyInAppWeaponPrice.gameObject.SetActive(true);
                 this._buyInAppWeaponOKText.SetActive(false);
             }
@@ -237,7 +237,7 @@ namespace Game.UI
             {
                 // Same id must be used for symbol and price, or the two parts could come from
                 // different products.
-                this._buyInAppGrenadesPrice.text = InAppsManager.Instance.GetProductCurrencySymbol("com.example.fps.zombie.survival.sniper." + InApps.Ids.grenades1) + InAppsManager.Instance.GetPrice("com.example.fps.zombie.survival.sniper." + InApps.Ids.grenades1);
+                this._buyInAppGrenadesPrice.text = InAppsManager.Instance.GetProductCurrencySymbol(InApps.Prefix + InApps.Ids.grenades1) + InAppsManager.Instance.GetPrice(InApps.Prefix + InApps.Ids.grenades1);
                 this._buyInAppGrenadesPrice.gameObject.SetActive(true);
                 this._buyInAppGrenadesOKText.SetActive(false);
             }

@@ -184,7 +184,7 @@ namespace Game.UI
                 // The store id is built by prefixing InApps.Ids.health1 with the package string,
                 // and the same id must be used for the symbol and the price or the label will mix
                 // two products. The text is rebuilt every frame while the item is unbought.
-                _buyInAppHealthPrice.text = InAppsManager.Instance.GetProductCurrencySymbol("com.example.fps.zombie.survival.sniper." + InApps.Ids.health1) + InAppsManager.Instance.GetPrice("com.example.fps.zombie.survival.sniper." + InApps.Ids.health1);
+                _buyInAppHealthPrice.text = InAppsManager.Instance.GetProductCurrencySymbol(InApps.Prefix + InApps.Ids.health1) + InAppsManager.Instance.GetPrice(InApps.Prefix + InApps.Ids.health1);
                 _buyInAppHealthPrice.gameObject.SetActive(true);
                 _buyInAppHealthOKText.SetActive(false);
             }
@@ -214,7 +214,7 @@ namespace Game.UI
             {
                 // The label is currency symbol then price, taken from the armor1 product id. It
                 // must match the id that the INAPP armor purchase uses.
-                _buyInAppArmorPrice.text = InAppsManager.Instance.GetProductCurrencySymbol("com.example.fps.zombie.survival.sniper." + InApps.Ids.armor1) + InAppsManager.Instance.GetPrice("com.example.fps.zombie.survival.sniper." + InApps.Ids.armor1);
+                _buyInAppArmorPrice.text = InAppsManager.Instance.GetProductCurrencySymbol(InApps.Prefix + InApps.Ids.armor1) + InAppsManager.Instance.GetPrice(InApps.Prefix + InApps.Ids.armor1);
                 _buyInAppArmorPrice.gameObject.SetActive(true);
                 _buyInAppArmorOKText.SetActive(false);
             }
