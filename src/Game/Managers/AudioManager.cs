@@ -107,9 +107,7 @@ namespace Game.Managers
         /// </summary>
         private void Load(string name)
         {
-            AudioClip audioClip = null;
-
-            audioClip = Resources.Load(name, typeof(AudioClip)) as AudioClip;
+            AudioClip audioClip = Resources.Load(name, typeof(AudioClip)) as AudioClip;
 
             _audios.Add(name, audioClip);
         }

@@ -26,7 +26,7 @@ namespace Game.Managers
       base.Awake();
       // Both values come from PlayerPrefs, so a player who connected once keeps retrying sign-in
       // regardless of the attempt limit.
-      _isAutenticated = PlayerPrefs.GetInt(GlobalConstants.Persistence.Connected, 0) == 1 ? true : false;
+      _isAutenticated = PlayerPrefs.GetInt(GlobalConstants.Persistence.Connected, 0) == 1;
       _connectionAttemps = PlayerPrefs.GetInt(GlobalConstants.Persistence.ConnectionAttemps, 0);
 
       Bridge.addEventListener(GameServicesManager.GAME_CENTER_PLAYER_AUTHENTICATED);

@@ -43,7 +43,7 @@ namespace Game.Managers
 			device = -1;
 			// Float division keeps the fraction; integer division would give 1 for 1920x1080
 			// instead of 1.78.
-			float aspect = ((float)Screen.width) / ((float)Screen.height);
+			float aspect = (float)Screen.width / Screen.height;
 			for(int i = 0; i < deviceList.Length; i++)
 			{
 				Device d = deviceList[i];
@@ -77,13 +77,13 @@ namespace Game.Managers
 				for(int i = 0; i < deviceList.Length; i++)
 				{
 					Device d = deviceList[i];
-					float deviceAspect = ((float)d.width) / ((float)d.height);
+					float deviceAspect = (float)d.width / d.height;
 					checkAspect(aspect, deviceAspect, ref i, ref bestAspectDiff, ref bestDevice);
 					if(useForBothLandscapePortrait)
 					{
 						// The swapped ratio lets a portrait entry match a landscape screen: a
 						// 1080x1920 entry gives 1.78, matching a 1920x1080 screen.
-						deviceAspect = ((float)d.height) / ((float)d.width);
+						deviceAspect = (float)d.height / d.width;
 						checkAspect(aspect, deviceAspect, ref i, ref bestAspectDiff, ref bestDevice);
 					}
 				}

@@ -193,8 +193,7 @@ namespace Game.UI {
             Vector2 top_right = new Vector2(corners[2].x / c.scaleFactor, corners[2].y / c.scaleFactor);
             Vector2 bot_right = new Vector2(corners[3].x / c.scaleFactor, corners[3].y / c.scaleFactor);
 
-            Vector2[] adjustedCorners = { bottom_left, top_left, top_right, bot_right };
-            return adjustedCorners;
+            return new Vector2[] { bottom_left, top_left, top_right, bot_right };
         }
 
         #endregion
