@@ -27,7 +27,7 @@ public class AutoGridLayoutGroup : MonoBehaviour
     private GridLayoutGroup _gridLayoutGroup;
     private RectTransform _rectTransform;
 
-    private Vector2 aux;
+    private Vector2 _cellSize;
 
     private void Start()
     {
@@ -53,23 +53,23 @@ public class AutoGridLayoutGroup : MonoBehaviour
             // When an axis is not enabled, that axis keeps its current cell size.
             if (_useXSpace)
             {
-                aux.x = widthCell;
+                _cellSize.x = widthCell;
             }
             else
             {
-                aux.x = _gridLayoutGroup.cellSize.x;
+                _cellSize.x = _gridLayoutGroup.cellSize.x;
             }
 
             if (_useYSpace)
             {
-                aux.y = heightCell;
+                _cellSize.y = heightCell;
             }
             else
             {
-                aux.y = _gridLayoutGroup.cellSize.y;
+                _cellSize.y = _gridLayoutGroup.cellSize.y;
             }
 
-            _gridLayoutGroup.cellSize = aux;
+            _gridLayoutGroup.cellSize = _cellSize;
         }
     }
 
@@ -87,22 +87,22 @@ public class AutoGridLayoutGroup : MonoBehaviour
 
         if (_useXSpace)
         {
-            aux.x = widthCell;
+            _cellSize.x = widthCell;
         }
         else
         {
-            aux.x = GetComponent<GridLayoutGroup>().cellSize.x;
+            _cellSize.x = GetComponent<GridLayoutGroup>().cellSize.x;
         }
 
         if (_useYSpace)
         {
-            aux.y = heightCell;
+            _cellSize.y = heightCell;
         }
         else
         {
-            aux.y = GetComponent<GridLayoutGroup>().cellSize.y;
+            _cellSize.y = GetComponent<GridLayoutGroup>().cellSize.y;
         }
 
-        GetComponent<GridLayoutGroup>().cellSize = aux;
+        GetComponent<GridLayoutGroup>().cellSize = _cellSize;
     }
 }

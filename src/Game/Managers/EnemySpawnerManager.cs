@@ -152,11 +152,11 @@ namespace Game.Managers
 
         public void Stop()
         {
-            GameObject aux = null;
+            GameObject enemy = null;
             for (int i = 0; i < _spawnedEnemies.Count; i++)
             {
-                aux = _spawnedEnemies[i];
-                PoolsManager.Instance.Push(ref aux);
+                enemy = _spawnedEnemies[i];
+                PoolsManager.Instance.Push(ref enemy);
             }
 
             // The route is created in Init, so Stop must only follow Init.

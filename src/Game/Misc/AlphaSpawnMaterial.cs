@@ -10,8 +10,8 @@ namespace Game.Misc
     public class AlphaSpawnMaterial : MonoBehaviour
     {
 
-        private Material _image;
-        private Color _aux;
+        private Material _material;
+        private Color _color;
 
         [SerializeField]
         private float _speed = 0.1f;
@@ -22,8 +22,8 @@ namespace Game.Misc
         {
             // Accessing .material gives this renderer its own copy, so the fade does not touch
             // other objects sharing the asset.
-            _image = GetComponent<SkinnedMeshRenderer>().material;
-            _aux = _image.color;
+            _material = GetComponent<SkinnedMeshRenderer>().material;
+            _color = _material.color;
         }
 
         private void OnEnable()
@@ -31,8 +31,8 @@ namespace Game.Misc
             _enabling = true;
             // Alpha restarts at zero on every enable, so re-enabling a pooled object replays the
             // fade.
-            _aux.a = 0;
-            _image.color = _aux;
+            _color.a = 0;
+            _material.color = _color;
         }
 
         void Update()
@@ -40,12 +40,12 @@ namespace Game.Misc
             if (_enabling)
             {
 
-                _aux.a += _speed;
+                _color.a += _speed;
 
-                _image.color = _aux;
+                _material.color = _color;
             }
 
-            if (_image.color.a >= 1)
+            if (_material.color.a >= 1)
             {
                 _enabling = false;
             }

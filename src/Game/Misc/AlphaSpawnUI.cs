@@ -11,7 +11,7 @@ namespace Game.Misc
     public class AlphaSpawnUI : MonoBehaviour
     {
         private Image _image;
-        private Color _aux;
+        private Color _color;
 
         [SerializeField]
         private float _speed = 0.01f;
@@ -20,14 +20,14 @@ namespace Game.Misc
         private void Awake()
         {
             _image = GetComponent<Image>();
-            _aux = _image.color;
+            _color = _image.color;
         }
 
         private void OnEnable()
         {
             _enabling = true;
-            _aux.a = 0;
-            _image.color = _aux;
+            _color.a = 0;
+            _image.color = _color;
         }
 
         void Update()
@@ -37,9 +37,9 @@ namespace Game.Misc
 
                 // Alpha can pass 1 by part of a step, for example 0.99 + 0.02 = 1.01, and the
                 // check below then stops the fade.
-                _aux.a += _speed;
+                _color.a += _speed;
 
-                _image.color = _aux;
+                _image.color = _color;
             }
 
             if (_image.color.a >= 1)

@@ -10,7 +10,7 @@ namespace Game.Misc
         [SerializeField]
         private float _speed = 0.1f;
 
-        private float _auxRotation;
+        private float _rotation;
 
         void Awake()
         {
@@ -21,19 +21,19 @@ namespace Game.Misc
 
         void LateUpdate()
         {
-            _auxRotation = _skybox.GetFloat("_Rotation");
+            _rotation = _skybox.GetFloat("_Rotation");
 
 
             // Wraps around to 0 at 360 before adding the step, keeping the value within about 0 to
             // 360 plus _speed.
-            if (_auxRotation >= 360)
+            if (_rotation >= 360)
             {
-                _auxRotation = 0;
+                _rotation = 0;
             }
 
-            _auxRotation += _speed;
+            _rotation += _speed;
 
-            _skybox.SetFloat("_Rotation", _auxRotation);
+            _skybox.SetFloat("_Rotation", _rotation);
         }
 
 

@@ -32,7 +32,7 @@ namespace Game.Player
         public float SecondsCoolDown { get { return _secondsCoolDown; } }
         public State CurrentState { get { return _currentState; } }
         public float NextGrenadeAvaliable { get { return _nextGrenadeAvaliable; } }
-        public int CurrentSeconsdsCoolDown
+        public int CurrentSecondsCoolDown
         {
             get
             {

@@ -21,13 +21,13 @@ namespace Game.Player
 
         private ParticleSystem _particleSystem;
 
-        private Vector3 _aux;
+        private Vector3 _eulerAngles;
 
         void Awake()
         {
             // The pooled instance acts as its own prefab key.
             _prefab = gameObject;
-            _aux = new Vector3();
+            _eulerAngles = new Vector3();
             _particleSystem = GetComponent<ParticleSystem>();
         }
 
@@ -41,11 +41,11 @@ namespace Game.Player
                 Vector3 rot = Singleton<LevelManager>.Instance.PlayerController.transform.rotation.eulerAngles;
                 // Faces the effect opposite to the player's view: the pitch is negated and the yaw
                 // turned 180 degrees.
-                _aux.x = -rot.x;
-                _aux.y = rot.y + 180;
-                _aux.z = rot.z;
+                _eulerAngles.x = -rot.x;
+                _eulerAngles.y = rot.y + 180;
+                _eulerAngles.z = rot.z;
 
-                gameObject.transform.rotation = Quaternion.Euler(_aux);
+                gameObject.transform.rotation = Quaternion.Euler(_eulerAngles);
             }
 
             if (_simulating)

@@ -62,7 +62,7 @@ namespace Game.UI
 
             if (player.GrenadesController.CurrentState == GrenadesController.State.COOLDOWN)
             {
-                _grenadesCoolDown.text = player.GrenadesController.CurrentSeconsdsCoolDown.ToString();
+                _grenadesCoolDown.text = player.GrenadesController.CurrentSecondsCoolDown.ToString();
             }
             else
             {

@@ -167,14 +167,14 @@ namespace Game.UI {
             float button_offset = 30;
             Vector2[] corners = RectTransformToCanvasCorners(_maskCanvas, graphic.rectTransform);
             // For example, 2160x1080 pixels at scaleFactor 2 gives 1080x540 units.
-            Vector2 _canvasSize = new Vector2(_maskCanvas.pixelRect.width / _maskCanvas.scaleFactor, _maskCanvas.pixelRect.height / _maskCanvas.scaleFactor);
+            Vector2 canvasSize = new Vector2(_maskCanvas.pixelRect.width / _maskCanvas.scaleFactor, _maskCanvas.pixelRect.height / _maskCanvas.scaleFactor);
 
-            _maskTopLeft.rectTransform.sizeDelta = new Vector2(corners[0].x - button_offset, _canvasSize.y - corners[0].y + button_offset);
-            _maskTopRight.rectTransform.sizeDelta = new Vector2(_canvasSize.x - corners[1].x + button_offset, _canvasSize.y - corners[1].y - button_offset);
-            _maskBotRight.rectTransform.sizeDelta = new Vector2(_canvasSize.x - corners[2].x - button_offset, corners[2].y + button_offset);
+            _maskTopLeft.rectTransform.sizeDelta = new Vector2(corners[0].x - button_offset, canvasSize.y - corners[0].y + button_offset);
+            _maskTopRight.rectTransform.sizeDelta = new Vector2(canvasSize.x - corners[1].x + button_offset, canvasSize.y - corners[1].y - button_offset);
+            _maskBotRight.rectTransform.sizeDelta = new Vector2(canvasSize.x - corners[2].x - button_offset, corners[2].y + button_offset);
             _maskBotLeft.rectTransform.sizeDelta = new Vector2(corners[3].x + button_offset, corners[3].y - button_offset);
 
-            _maskCenter.rectTransform.anchoredPosition = new Vector2(corners[1].x - button_offset, -_canvasSize.y + corners[1].y + button_offset);
+            _maskCenter.rectTransform.anchoredPosition = new Vector2(corners[1].x - button_offset, -canvasSize.y + corners[1].y + button_offset);
             // The target size plus padding on both sides. A 100x100 target gives 160x160.
             _maskCenter.rectTransform.sizeDelta = new Vector2(corners[3].x - corners[1].x + (2 * button_offset), corners[1].y - corners[3].y + (2 * button_offset));
         }
